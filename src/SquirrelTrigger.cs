@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Triggers the squirrel the first time an unhurt player enters, then removes itself.
+/// </summary>
+public class SquirrelTrigger : MonoBehaviour
+{
+    [SerializeField] private Squirrel squir;
+    
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.GetComponent<PlayerMove>() && !other.GetComponent<PlayerMove>().Hurt)
+        {
+            squir.GetTriggered();
+            Destroy(gameObject);
+        }
+    }
+}
