@@ -81,7 +81,7 @@ public static class Program
         car.AddComponent<Rigidbody>();
         car.AddComponent<AudioSource>();
         car.AddComponent<Car>().Set("fSpd", 300f).Set("Horns", new[] { new AudioClip("Horn", 1), new AudioClip("TwoTone", 1) })
-            .Set("aCCrash", new[] { new AudioClip("Crash", 1.5f), new AudioClip("Crunch", 1.5f) });
+            .Set("aCCrash", new[] { new AudioClip("Crash", 1.5f) });
 
         Box("ClickMe", 3, 5).AddComponent<ClickMe>();
 
@@ -93,9 +93,8 @@ public static class Program
         var dogTrigger = Box("DogTrigger", 0, 25, new Vector3(4, 2, 1), true).AddComponent<DogTrigger>();
         var dog = Box("Dog", 6, 32);
         dog.AddComponent<Rigidbody>();
-        var bark = new AudioClip("Bark", 0.5f);
-        dog.AddComponent<AudioSource>().clip = bark;
-        dogTrigger.Set("dog", dog.AddComponent<Dog>().Set("fSpd", 400f).Set("Barks", new[] { bark }).Set("trigg", dogTrigger));
+        dog.AddComponent<AudioSource>().clip = new AudioClip("Bark", 0.5f);
+        dogTrigger.Set("dog", dog.AddComponent<Dog>().Set("fSpd", 400f).Set("trigg", dogTrigger));
         var spawn = new GameObject("CarSpawn");
         spawn.transform.position = new Vector3(20, 0, 36);
         spawn.transform.rotation = Quaternion.Euler(0, -90, 0);

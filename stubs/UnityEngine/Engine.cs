@@ -71,8 +71,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The scripts' message methods are private, so they are found by name. An exception in one is
-        /// logged and the frame goes on.
+        /// Calls a private message method by name; an exception in it is logged and the frame goes on.
         /// </summary>
         private static void Call(MonoBehaviour b, string message, params object[] args)
         {
@@ -152,7 +151,7 @@ namespace UnityEngine
     /// </summary>
     public class Camera : Behaviour
     {
-        public static Camera main => GameObject.FindGameObjectsWithTag("MainCamera").Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 
         public Ray ScreenPointToRay(Vector3 pos)
         {

@@ -75,8 +75,6 @@ namespace UnityEngine
         }
 
         public static Vector3 operator *(Quaternion r, Vector3 v) => Vector3.From(N.Vector3.Transform(v.N, r.q));
-
-        public override string ToString() => (this * Vector3.forward).ToString();
     }
 
     public struct Color

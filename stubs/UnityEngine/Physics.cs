@@ -100,22 +100,17 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hit)
         {
             hit = new RaycastHit { distance = float.MaxValue };
-            foreach (var c in Colliders())
+            foreach (var c in Colliders().Where(c => !c.isTrigger))
             {
+                // A zero direction gives infinite slab bounds, which keep or drop the box as they should.
                 float enter = 0, exit = float.MaxValue;
-                for (var axis = 0; axis < 3 && enter <= exit; axis++)
+                for (var k = 0; k < 3; k++)
                 {
-                    float o = Axis(ray.origin, axis), d = Axis(ray.direction, axis), min = Axis(c.Min, axis), max = Axis(c.Max, axis);
-                    if (d == 0)
-                    {
-                        if (o < min || o > max) exit = -1;
-                        continue;
-                    }
-                    float t1 = (min - o) / d, t2 = (max - o) / d;
+                    float o = Axis(ray.origin, k), d = Axis(ray.direction, k), t1 = (Axis(c.Min, k) - o) / d, t2 = (Axis(c.Max, k) - o) / d;
                     enter = Math.Max(enter, Math.Min(t1, t2));
                     exit = Math.Min(exit, Math.Max(t1, t2));
                 }
-                if (!c.isTrigger && enter <= exit && enter < hit.distance) hit = new RaycastHit { transform = c.transform, distance = enter };
+                if (enter <= exit && enter < hit.distance) hit = new RaycastHit { transform = c.transform, distance = enter };
             }
             return hit.transform != null;
         }
