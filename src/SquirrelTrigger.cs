@@ -11,7 +11,7 @@ public class SquirrelTrigger : MonoBehaviour
     {
         if (other.GetComponent<PlayerMove>() && !other.GetComponent<PlayerMove>().Hurt)
         {
-            squir.GetTriggered();
+            if (squir) squir.GetTriggered();
             Destroy(gameObject);
         }
     }

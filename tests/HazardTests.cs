@@ -247,5 +247,10 @@ public class HazardTests : SceneTest
         Engine.Run(0.3f);
         Near(V(4, 0, 0), squirrel.transform.position);
         Near(V(-1, 0, 0), GameObject.Find("Model").transform.forward);
+        squirrel.Clicked();
+        Engine.Step();
+        Box("SquirrelTrigger", V(0, 0, 0), trigger: true).AddComponent<SquirrelTrigger>().Set("squir", squirrel);
+        Engine.Step();
+        Assert.False(squirrel.GetComponent<AudioSource>().isPlaying);
     }
 }
