@@ -42,8 +42,7 @@ public class BeginEnd : MonoBehaviour
             active = true;
             GetComponent<AudioSource>().clip = WindDown;
             GetComponent<AudioSource>().Play();
-            var objs = GameObject.FindGameObjectsWithTag("Obstacle");
-            foreach (var obj in objs) Destroy(obj);
+            foreach (var obj in GameObject.FindGameObjectsWithTag("Obstacle")) Destroy(obj);
         }
     }
 }

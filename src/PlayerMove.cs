@@ -26,7 +26,7 @@ public class PlayerMove : MonoBehaviour
     private float fAfraidTimerEnd = 1.25f;
     
     private float hurtTimer = 0;
-    private float hurtTImerEnd = 2;
+    private float hurtTimerEnd = 2;
 
     private float fVerticalSpd;
     
@@ -47,7 +47,7 @@ public class PlayerMove : MonoBehaviour
         {
             // While hurt, no walking or afraid movement runs; after 2 seconds SetHurt(false)
             // restores the pose.
-            if (hurtTimer < hurtTImerEnd) hurtTimer += Time.deltaTime;
+            if (hurtTimer < hurtTimerEnd) hurtTimer += Time.deltaTime;
             else SetHurt(false);
             return;
         }
